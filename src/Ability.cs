@@ -6,7 +6,7 @@ using UnityEngine;
 /// Base class for animal components. An ability is active only while its deactivators list is
 /// empty, and AbilityAwake and AbilityStart stand in for Awake and Start.
 /// </summary>
-public abstract class Ability : MonoBehaviour
+public abstract partial class Ability : MonoBehaviour
 {
 	/// <summary> The animal that owns this ability </summary>
 	internal Animal animal;

@@ -82,7 +82,7 @@ public class AttackAbility : ActiveAbility {
     if (attackedAnimal != null && animal.side != attackedAnimal.side) {
       var attackedAbility = attackedAnimal.GetAbility<Health>();
       if (attackedAbility != null) {
-        var damaged = attackedAbility.TryDamage(animal, "attacked by " + animal.name, damage.RandomDamage);
+        var damaged = attackedAbility.TryDamage(animal, "attacked by " + animal.name, damage.RandomDamage, true);
         // Any hit on a target that has Health ends this unit's turn, whether or not damage was
         // dealt.
         animal.ActionPoints = 0;

@@ -205,6 +205,10 @@ public abstract class BaseMoveAbility : PassiveAbility
 	public float moveSpeed = 1f;
 	public float rotateSpeed = 90f;
 
+	/// <summary> How long an attack animation holds the move (AttackAbility sets it) </summary>
+	[HideInInspector]
+	public float delay;
+
 	/// <summary> Direction of moving </summary>
 	[Header("Base Move")]
 	public Vector3 moveDirection;

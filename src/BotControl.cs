@@ -39,13 +39,13 @@ public class BotControl : Ability, IItemChecker {
 
   public override void Act() {
     if (otherAnimal != null) {
-      // If the current opponent is dead, it switches to another living enemy-side animal still in
+      // If the current opponent is dead, it switches to another living Hero bot still in
       // the trigger. If there is none, enemyReached stays false and otherAnimal is cleared below.
       if (otherAnimal.GetAbility<Health>().Value <= 0) {
         enemyReached = false;
         foreach (var item in triggerCollider.collidedObjects) {
           var gotherAnimal = item.GetComponent<Animal>();
-          if (gotherAnimal != null && gotherAnimal != otherAnimal && gotherAnimal.side == Animal.Side.Enemie
+          if (gotherAnimal != null && gotherAnimal != otherAnimal && gotherAnimal.side == Animal.Side.Hero
             && gotherAnimal.GetAbility<Health>().Value > 0) {
             otherAnimal = gotherAnimal;
             LookAtReachedOtherAnimal();
@@ -125,7 +125,7 @@ public class BotControl : Ability, IItemChecker {
 
   public void CheckItem(GameObject item, PlayerTriggerCollider _trigger) {
     var item_animal = item.GetComponent<Animal>();
-    if (item_animal != null && item_animal.side == Animal.Side.Enemie) {
+    if (item_animal != null && item_animal.side == Animal.Side.Hero) {
       otherAnimal = item_animal;
       enemyReached = true;
       findAbility.targetReached = true;
@@ -144,7 +144,7 @@ public class BotControl : Ability, IItemChecker {
 
   public void UncheckItem(GameObject item, PlayerTriggerCollider _trigger) {
     var item_animal = item.GetComponent<Animal>();
-    if (item_animal != null && item_animal.side == Animal.Side.Enemie) {
+    if (item_animal != null && item_animal.side == Animal.Side.Hero) {
       enemyReached = false;
       if (item_animal == otherAnimal) {
         otherAnimal = null;

@@ -98,8 +98,8 @@ public class Health : StatAbility
 
     Destroy(animal.rb);
 
-    // Only Allice counts as an ally; every other side adds to DeadEnemies.
-    if (animal.side == Side.Allice) {
+    // The player's Hero bots count as allies; every other side adds to DeadEnemies.
+    if (animal.side == Animal.Side.Hero) {
       GameplayController.Instance.DeadAllies++;
     }
     else {

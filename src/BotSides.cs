@@ -1,0 +1,7 @@
+/// <summary>
+/// Squads whose bot stats are saved (StatsShop).
+/// </summary>
+public enum BotSides
+{
+	PlayerBot
+}

@@ -1,0 +1,26 @@
+// Stand-in for the OneAudience plug-in component: keeps what it was told, sends nothing.
+using UnityEngine;
+
+public class OneAudienceUnity : MonoBehaviour
+{
+	public string appKey;
+	public bool initialized;
+	public bool optedOut;
+	public string emailAddress;
+
+	public void init(string key)
+	{
+		appKey = key;
+		initialized = true;
+	}
+
+	public void optout()
+	{
+		optedOut = true;
+	}
+
+	public void setEmailAddress(string email)
+	{
+		emailAddress = email;
+	}
+}

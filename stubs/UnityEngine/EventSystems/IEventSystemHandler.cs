@@ -1,0 +1,7 @@
+// Stand-in for Unity's event system: IEventSystemHandler, the base of the handler interfaces.
+namespace UnityEngine.EventSystems
+{
+	public interface IEventSystemHandler
+	{
+	}
+}

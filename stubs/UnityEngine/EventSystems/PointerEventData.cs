@@ -1,0 +1,15 @@
+// Stand-in for Unity's event system: PointerEventData, where a pointer is and how it moved.
+namespace UnityEngine.EventSystems
+{
+	public class PointerEventData : BaseEventData
+	{
+		/// <summary> Screen position in pixels. </summary>
+		public Vector2 position { get; set; }
+
+		/// <summary> Movement since the last event. </summary>
+		public Vector2 delta { get; set; }
+
+		/// <summary> Screen position of the press. </summary>
+		public Vector2 pressPosition { get; set; }
+	}
+}
