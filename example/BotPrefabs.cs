@@ -61,6 +61,9 @@ public static class BotPrefabs
 		Bot bot = root.AddComponent<Bot>();
 		bot.side = side;
 		bot.maxActionPoints = MaxActionPoints;
+		// The player's bots are told when to face their target (ManualBotControl); enemies always
+		// face theirs while standing.
+		bot.mustLookOnTarget = side == Animal.Side.Enemie;
 
 		CharacterController cc = root.AddComponent<CharacterController>();
 		cc.center = new Vector3(0, 0.5f, 0);
@@ -84,8 +87,12 @@ public static class BotPrefabs
 		PlayerTriggerCollider reach = side == Animal.Side.Hero
 			? Layout.Trigger("ReachTrigger", root.transform, new Vector3(2 * MaxActionPoints, 1, 2 * MaxActionPoints))
 			: null;
+		// The attack trigger reaches the eight neighbouring tiles whichever way either bot faces.
 		PlayerTriggerCollider attackTrigger = Layout.Trigger("AttackTrigger", root.transform, new Vector3(2.6f, 1, 2.6f));
-		PlayerTriggerCollider feet = Layout.Trigger("FeetTrigger", root.transform, new Vector3(0.1f, 1, 0.1f));
+		// The feet reach from heel to toe: long enough to bridge the gap between two tiles while
+		// stepping forward (the next tile is entered before the last one is left), narrow enough
+		// to miss the side tiles when crossing a corner.
+		PlayerTriggerCollider feet = Layout.Trigger("FeetTrigger", root.transform, new Vector3(0.1f, 1, 0.6f));
 
 		Health health = Ability<Health>("Health", root);
 		Stat(health, 100, 20);
@@ -109,6 +116,8 @@ public static class BotPrefabs
 
 		MoveAbility move = Ability<MoveAbility>("Move", root);
 		move.moveSounds = new[] { Art.Step1, Art.Step2 };
+		// Turns quickly for its pace, so it walks nearly straight from tile to tile.
+		move.rotateSpeed = 360;
 
 		HealthBarAbility bar = Ability<HealthBarAbility>("HealthBar", root);
 		Layout.SetField(bar, "canvasHealthBar", HealthBarCanvas);

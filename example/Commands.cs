@@ -12,7 +12,8 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// Runs one command line of the start: the user's action, delivered as Unity would (touches,
-/// mouse, a UI event calling a method, a slider, a scene load), then frames. Returns what changed.
+/// mouse, a UI event calling a method, a slider, a scene load), and the frames it takes. Returns
+/// what changed.
 /// </summary>
 public static class Commands
 {
@@ -59,6 +60,7 @@ public static class Commands
 		{
 			return error;
 		}
+		NoteSounds();
 
 		StringBuilder text = new StringBuilder();
 		foreach (string changed in Diff(before, Snapshot.Lines()))
@@ -128,12 +130,8 @@ public static class Commands
 				{
 					break;
 				}
-				string clickError = Click(w[1], w[2], w.Length == 4 ? w[3] : null);
-				if (clickError == null)
-				{
-					Frames(1);
-				}
-				return clickError;
+				// The call only; what it sets going (a scene load, a timer) runs on the next `wait`.
+				return Click(w[1], w[2], w.Length == 4 ? w[3] : null);
 
 			case "slider":
 				if (w.Length != 3)
@@ -147,7 +145,6 @@ public static class Commands
 					return "no active slider named " + w[1];
 				}
 				slider.value = Float(w[2]);
-				Frames(1);
 				return null;
 
 			case "load":
@@ -155,8 +152,13 @@ public static class Commands
 				{
 					break;
 				}
+				int index = int.Parse(w[1], Invariant);
+				if (index < Scenes.Loading || index > Scenes.Battle)
+				{
+					return "no scene " + index + " (0 Loading, 1 Menu, 2 Battle)";
+				}
 				// The load happens at the end of the frame; the next frame runs the new scene's Start.
-				SceneManager.LoadScene(int.Parse(w[1], Invariant));
+				SceneManager.LoadScene(index);
 				Frames(2);
 				return null;
 		}
@@ -169,15 +171,21 @@ public static class Commands
 		for (int i = 0; i < count; i++)
 		{
 			Engine.Frame(Step);
-			foreach (AudioSource source in Object.FindObjectsOfType<AudioSource>())
+			NoteSounds();
+		}
+	}
+
+	/// <summary> Notes the clips of the sources that began playing since the last look </summary>
+	private static void NoteSounds()
+	{
+		foreach (AudioSource source in Object.FindObjectsOfType<AudioSource>())
+		{
+			bool now = source.isPlaying;
+			if (now && !(playing.TryGetValue(source, out bool was) && was) && source.clip != null && !started.Contains(source.clip.name))
 			{
-				bool now = source.isPlaying;
-				if (now && !(playing.TryGetValue(source, out bool was) && was) && source.clip != null && !started.Contains(source.clip.name))
-				{
-					started.Add(source.clip.name);
-				}
-				playing[source] = now;
+				started.Add(source.clip.name);
 			}
+			playing[source] = now;
 		}
 	}
 
@@ -278,10 +286,28 @@ public static class Commands
 		return null;
 	}
 
-	/// <summary> The first active object of that name </summary>
-	private static GameObject Find(string name)
+	/// <summary>
+	/// The first active object of that name, or of that path's end ("Parent/Child") when the name
+	/// alone is not unique.
+	/// </summary>
+	private static GameObject Find(string path)
 	{
-		return Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		string[] names = path.Split('/');
+		foreach (Transform t in Object.FindObjectsOfType<Transform>())
+		{
+			Transform at = t;
+			int i = names.Length - 1;
+			while (i >= 0 && at != null && at.name == names[i])
+			{
+				at = at.parent;
+				i--;
+			}
+			if (i < 0 && t.gameObject.activeInHierarchy)
+			{
+				return t.gameObject;
+			}
+		}
+		return null;
 	}
 
 	private static float Float(string text)

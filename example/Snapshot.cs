@@ -139,7 +139,7 @@ public static class Snapshot
 		Health health = bot.GetAbility<Health>();
 		Damage damage = bot.GetAbility<Damage>();
 		Dodge dodge = bot.GetAbility<Dodge>();
-		string text = key + " " + bot.name + ": " + bot.side + " at " + Xz(bot.transform.position)
+		string text = key + " " + bot.name + ": " + bot.side + (bot.side == Animal.Side.Hero ? " id " + bot.id : "") + " at " + Xz(bot.transform.position)
 			+ " yaw " + Angle(bot.transform.eulerAngles.y)
 			+ " hp " + health.Value + "/" + health.maxValue
 			+ " dmg " + damage.Value + " dodge " + dodge.Value
@@ -160,7 +160,9 @@ public static class Snapshot
 		CustomizeAbillity customize = bot.GetAbility<CustomizeAbillity>();
 		if (customize != null)
 		{
-			text += " skin " + customize.selected;
+			// What shows: the active model and its material.
+			text += " skin " + customize.selected + " " + string.Join("+", bot.GetComponentsInChildren<Animator>()
+				.Select(a => a.name + "/" + (a.GetComponent<Renderer>()?.sharedMaterial?.name ?? "-")));
 		}
 		int on = bot.abilities.Count(a => a.active);
 		text += " abilities " + on + "/" + bot.abilities.Count + " on";
@@ -168,10 +170,15 @@ public static class Snapshot
 		{
 			text += " DEAD";
 		}
+		if (bot.animators.Any(a => a != null && a.GetBool("dead")))
+		{
+			text += " (death animation)";
+		}
 		lines.Add(text);
-
 		RotateCamAbility rotate = bot.GetAbility<RotateCamAbility>();
-		if (rotate != null && rotate.camRigX != null && rotate.camRigY != null)
+		// A bot's camera rig, once the controls panel has turned it.
+		if (rotate != null && rotate.camRigX != null && rotate.camRigY != null
+			&& (rotate.camRigY.localRotation != Quaternion.identity || rotate.camRigX.localRotation != Quaternion.identity))
 		{
 			lines.Add("cam rig " + key + ": pitch " + Angle(rotate.camRigY.eulerAngles.x) + " yaw " + Angle(rotate.camRigX.localEulerAngles.y));
 		}

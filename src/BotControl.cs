@@ -125,7 +125,8 @@ public class BotControl : Ability, IItemChecker {
 
   public void CheckItem(GameObject item, PlayerTriggerCollider _trigger) {
     var item_animal = item.GetComponent<Animal>();
-    if (item_animal != null && item_animal.side == Animal.Side.Hero) {
+    // A corpse's new collider enters the trigger too; only a living Hero bot is taken.
+    if (item_animal != null && item_animal.side == Animal.Side.Hero && item_animal.GetAbility<Health>().Value > 0) {
       otherAnimal = item_animal;
       enemyReached = true;
       findAbility.targetReached = true;

@@ -18,7 +18,7 @@ public class Dodge : StatAbility
   public bool TryDodge(UnityEngine.Object source, string message, float damage, bool isAttack, bool playSound = true) {
     float perc = UnityEngine.Random.Range(0f, 1f);
     // The roll is in 0 to 1. A Value of 0 or below never dodges.
-    if (perc < Value / 100) {
+    if (perc < Value / 100f) {
       Dodged?.Invoke(this, message);
 
       if (playSound) {

@@ -7,6 +7,11 @@ namespace UnityEngine
 		public float radius = 0.5f;
 		public float height = 2f;
 
+		internal override bool Round
+		{
+			get { return true; }
+		}
+
 		internal override void LocalBox(out Vector3 center, out Vector3 halfSize)
 		{
 			center = this.center;

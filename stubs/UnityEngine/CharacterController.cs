@@ -12,6 +12,11 @@ namespace UnityEngine
 			transform.position += motion;
 		}
 
+		internal override bool Round
+		{
+			get { return true; }
+		}
+
 		internal override void LocalBox(out Vector3 center, out Vector3 halfSize)
 		{
 			center = this.center;

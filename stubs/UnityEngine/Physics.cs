@@ -24,10 +24,10 @@ namespace UnityEngine
 			collider.LocalBox(out Vector3 center, out Vector3 half);
 			Transform t = collider.transform;
 			Vector3 scale = t.lossyScale;
-			Quaternion rotation = t.rotation;
+			Quaternion rotation = collider.Round ? Quaternion.identity : t.rotation;
 			return new Box
 			{
-				center = t.TransformPoint(center),
+				center = t.position + rotation * Vector3.Scale(scale, center),
 				axes = new[] { rotation * Vector3.right, rotation * Vector3.up, rotation * Vector3.forward },
 				half = new Vector3(Mathf.Abs(half.x * scale.x), Mathf.Abs(half.y * scale.y), Mathf.Abs(half.z * scale.z))
 			};

@@ -20,6 +20,10 @@ namespace UnityEngine
 
 		internal static void Clear()
 		{
+			foreach (Object asset in assets.Values)
+			{
+				asset.destroyed = true;
+			}
 			assets.Clear();
 		}
 	}
