@@ -55,7 +55,7 @@ public class RuleTests : IDisposable
 	}
 
 	[Fact]
-	public void ActiveAbilityDropsADestroyedActivator()
+	public void ActiveAbilityNeedsAnActivatorAndDropsADestroyedOne()
 	{
 		Play.Start(Scenes.Battle);
 		AttackAbility attack = Play.Game.playerBots[0].GetAbility<AttackAbility>();
@@ -63,6 +63,9 @@ public class RuleTests : IDisposable
 		attack.AddActivator(token);
 		attack.RemoveActivator(attack);
 		Assert.True(attack.active);
+		attack.AddDeactivator(Play.Game);
+		Assert.False(attack.active);
+		attack.RemoveDeactivator(Play.Game);
 
 		Object.Destroy(token);
 		Play.Do("wait 0.1");
