@@ -10,15 +10,10 @@ namespace UnityEngine
 		private readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 		private readonly HashSet<string> triggers = new HashSet<string>();
 
-		/// <summary> With no state machine to use it up, a trigger stays set until ResetTrigger. </summary>
+		/// <summary> With no state machine to use it up, a trigger stays set. </summary>
 		public void SetTrigger(string name)
 		{
 			triggers.Add(name);
-		}
-
-		public void ResetTrigger(string name)
-		{
-			triggers.Remove(name);
 		}
 
 		public void SetBool(string name, bool value)

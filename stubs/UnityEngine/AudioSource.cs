@@ -3,22 +3,15 @@ namespace UnityEngine
 {
 	public class AudioSource : Behaviour
 	{
-		[SerializeField]
-		private AudioClip m_Clip;
-		[SerializeField]
-		private float m_Volume = 1f;
-		[SerializeField]
-		private float m_Pitch = 1f;
-		[SerializeField]
-		private bool m_Loop;
-		[SerializeField]
-		private bool m_PlayOnAwake = true;
-		[SerializeField]
-		private float m_MaxDistance = 500f;
-		[SerializeField]
-		private AudioRolloffMode m_RolloffMode = AudioRolloffMode.Logarithmic;
-		[SerializeField]
-		private float m_SpatialBlend;
+		public AudioClip clip;
+		public bool loop;
+		/// <summary> Kept only; nothing plays by itself. </summary>
+		public bool playOnAwake = true;
+		public float maxDistance = 500f;
+		public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
+
+		private float volumeValue = 1f;
+		private float spatialBlendValue;
 
 		// Playback: the clip's start lies at startTime (Time.time); while paused the position is
 		// held and the pause is added to startTime on UnPause.
@@ -27,53 +20,16 @@ namespace UnityEngine
 		private float startTime;
 		private float pauseTime;
 
-		public AudioClip clip
-		{
-			get { return m_Clip; }
-			set { m_Clip = value; }
-		}
-
 		public float volume
 		{
-			get { return m_Volume; }
-			set { m_Volume = Mathf.Clamp01(value); }
-		}
-
-		public float pitch
-		{
-			get { return m_Pitch; }
-			set { m_Pitch = value; }
-		}
-
-		public bool loop
-		{
-			get { return m_Loop; }
-			set { m_Loop = value; }
-		}
-
-		/// <summary> Kept only; nothing plays by itself. </summary>
-		public bool playOnAwake
-		{
-			get { return m_PlayOnAwake; }
-			set { m_PlayOnAwake = value; }
-		}
-
-		public float maxDistance
-		{
-			get { return m_MaxDistance; }
-			set { m_MaxDistance = value; }
-		}
-
-		public AudioRolloffMode rolloffMode
-		{
-			get { return m_RolloffMode; }
-			set { m_RolloffMode = value; }
+			get { return volumeValue; }
+			set { volumeValue = Mathf.Clamp01(value); }
 		}
 
 		public float spatialBlend
 		{
-			get { return m_SpatialBlend; }
-			set { m_SpatialBlend = Mathf.Clamp01(value); }
+			get { return spatialBlendValue; }
+			set { spatialBlendValue = Mathf.Clamp01(value); }
 		}
 
 		/// <summary>
@@ -84,19 +40,19 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (!started || paused || m_Clip == null)
+				if (!started || paused || clip == null)
 				{
 					return false;
 				}
 				float now = Time.time;
-				return now >= startTime && (m_Loop || now < startTime + m_Clip.length);
+				return now >= startTime && (loop || now < startTime + clip.length);
 			}
 		}
 
 		// Whether a non-looping clip has run to its end.
 		private bool Finished()
 		{
-			return started && !paused && !m_Loop && m_Clip != null && Time.time >= startTime + m_Clip.length;
+			return started && !paused && !loop && clip != null && Time.time >= startTime + clip.length;
 		}
 
 		public void Play()

@@ -3,13 +3,6 @@ namespace UnityEngine
 {
 	public sealed class Canvas : Behaviour
 	{
-		[SerializeField]
-		private Camera m_Camera;
-
-		public Camera worldCamera
-		{
-			get { return m_Camera; }
-			set { m_Camera = value; }
-		}
+		public Camera worldCamera;
 	}
 }

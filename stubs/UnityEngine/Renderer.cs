@@ -1,24 +1,15 @@
-// Stand-in for the Unity engine: Renderer. Draws nothing; keeps whether it is on and its materials.
+// Stand-in for the Unity engine: Renderer. Draws nothing; keeps its materials.
 namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		[SerializeField]
-		private bool m_Enabled = true;
-		[SerializeField]
-		private Material[] m_Materials = new Material[0];
-
-		public bool enabled
-		{
-			get { return m_Enabled; }
-			set { m_Enabled = value; }
-		}
+		private Material[] materialList = new Material[0];
 
 		/// <summary> The first material, or null when there is none. Setting it leaves that one only. </summary>
 		public Material sharedMaterial
 		{
-			get { return m_Materials != null && m_Materials.Length > 0 ? m_Materials[0] : null; }
-			set { m_Materials = new Material[] { value }; }
+			get { return materialList.Length > 0 ? materialList[0] : null; }
+			set { materialList = new Material[] { value }; }
 		}
 
 		/// <summary> The same as sharedMaterial here: materials are not copied per renderer. </summary>
@@ -31,23 +22,8 @@ namespace UnityEngine
 		/// <summary> A copy of the array each time, as in Unity. </summary>
 		public Material[] sharedMaterials
 		{
-			get { return Copy(m_Materials); }
-			set { m_Materials = Copy(value); }
-		}
-
-		public Material[] materials
-		{
-			get { return sharedMaterials; }
-			set { sharedMaterials = value; }
-		}
-
-		private static Material[] Copy(Material[] source)
-		{
-			if (source == null)
-			{
-				return new Material[0];
-			}
-			return (Material[])source.Clone();
+			get { return (Material[])materialList.Clone(); }
+			set { materialList = value == null ? new Material[0] : (Material[])value.Clone(); }
 		}
 	}
 }

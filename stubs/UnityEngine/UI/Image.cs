@@ -1,4 +1,4 @@
-// Stand-in for Unity UI: Image. Draws nothing; keeps its sprite, type and fill amount.
+// Stand-in for Unity UI: Image. Draws nothing; keeps its type and fill amount.
 namespace UnityEngine.UI
 {
 	public class Image : Graphic
@@ -11,30 +11,15 @@ namespace UnityEngine.UI
 			Filled
 		}
 
-		[SerializeField]
-		private Sprite m_Sprite;
-		[SerializeField]
-		private Type m_Type = Type.Simple;
-		[SerializeField]
-		private float m_FillAmount = 1f;
+		public Type type = Type.Simple;
 
-		public Sprite sprite
-		{
-			get { return m_Sprite; }
-			set { m_Sprite = value; }
-		}
-
-		public Type type
-		{
-			get { return m_Type; }
-			set { m_Type = value; }
-		}
+		private float fillAmountValue = 1f;
 
 		/// <summary> Clamped to 0..1. </summary>
 		public float fillAmount
 		{
-			get { return m_FillAmount; }
-			set { m_FillAmount = Mathf.Clamp01(value); }
+			get { return fillAmountValue; }
+			set { fillAmountValue = Mathf.Clamp01(value); }
 		}
 	}
 }

@@ -3,13 +3,6 @@ namespace UnityEngine.UI
 {
 	public class Text : Graphic
 	{
-		[SerializeField]
-		private string m_Text = "";
-
-		public virtual string text
-		{
-			get { return m_Text; }
-			set { m_Text = value; }
-		}
+		public string text = "";
 	}
 }
