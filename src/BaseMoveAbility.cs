@@ -15,6 +15,7 @@ public abstract class BaseMoveAbility : PassiveAbility
 		speedMultiplier = 1;
 
 		pathFindAbility = GetAbility<PathFindAbility>();
+		lastPosition = animal.animalTransform.position;
 
 		moveSoundAudios = null;
 

@@ -59,7 +59,7 @@ public class GameplayController : MonoBehaviour
             deadAllies = value;
             if (deadAllies >= playerBots.Length)
             {
-                finalLose = true;
+                finalLose = PlayerPrefs.GetInt("CurrentLevel") == 10;
                 endGameTime = Time.time;
                 canSelect = false;
             }
@@ -226,6 +226,7 @@ public class GameplayController : MonoBehaviour
         if (isPlayerTurn)
         {
             isPlayerTurn = false;
+            playerMoved = 0;
             ShowActionPoints(false);
 
             //Hide player controls
@@ -578,8 +579,7 @@ public class GameplayController : MonoBehaviour
         Time.timeScale = 0;
 
         bool isFinalLose = levelNum == 10;
-        // This overwrites the flag the DeadAllies setter raised, so only a loss on level 10 makes
-        // ToMainMenu wipe progress.
+        // As in the DeadAllies setter, only a loss on level 10 makes ToMainMenu wipe progress.
         finalLose = isFinalLose;
 
         rewardButtonContainer.SetActive(isFinalLose);

@@ -219,6 +219,18 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void EndTurnStartsTheNextTurnsCountAfresh()
+	{
+		Play.Start(Scenes.Battle, 1);
+		Hero(0).ActionPoints = 0;
+		Hero(2).ActionPoints = 0;
+		Play.Do("click GameplayController OnEndTurnButton");
+		Play.Do("wait 15");
+		Hero(1).ActionPoints = 0;
+		Assert.True(Game.isPlayerTurn);
+	}
+
+	[Fact]
 	public void EnemiesWalkToTheNearestHeroAttackItAndTurnToAnAttacker()
 	{
 		Play.Start(Scenes.Battle, 2);
@@ -314,6 +326,16 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void MainMenuBeforeTheLosePanelKeepsProgress()
+	{
+		Play.Start(Scenes.Battle, 1);
+		PlayerPrefs.SetInt("Money", 300);
+		KillAll(Game.playerBots, Enemy(0));
+		Play.Do("click GameplayController ToMainMenu");
+		Assert.Equal(300, PlayerPrefs.GetInt("Money"));
+	}
+
+	[Fact]
 	public void PauseStopsAndRestartsTime()
 	{
 		Play.Start(Scenes.Battle, 1);
@@ -375,8 +397,7 @@ public class BattleTests
 	public void BattleSoundsPlay()
 	{
 		Play.Start(Scenes.Battle, 1);
-		Play.Do("wait 1");
-		Assert.False(Playing("Step1") || Playing("Step2"));
+		Assert.DoesNotContain("Step", Play.Do("wait 1"));
 		Play.Do("tap 3 4");
 		Play.Do("tap 3 3");
 		Play.Do("wait 0.3");
