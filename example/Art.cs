@@ -5,13 +5,12 @@ using UnityEngine;
 /// </summary>
 public static class Art
 {
-	public static AudioClip MenuMusic, GameMusic, WinSound, LoseSound;
+	public static AudioClip GameMusic, WinSound, LoseSound;
 	public static AudioClip Attack, Hit, Dodge, Death, Step1, Step2;
 	public static Material Tile, Highlight, SkinA, SkinB;
 
 	public static void Create()
 	{
-		MenuMusic = Clip("MenuMusic", 30f);
 		GameMusic = Clip("GameMusic", 30f);
 		WinSound = Clip("WinSound", 2f);
 		LoseSound = Clip("LoseSound", 2f);

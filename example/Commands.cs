@@ -192,7 +192,7 @@ public static class Commands
 	/// <summary> One frame with one finger down at that point </summary>
 	private static void Finger(Vector2 position, Vector2 delta, TouchPhase phase)
 	{
-		Input.SetTouches(new Touch { fingerId = 0, position = position, deltaPosition = delta, phase = phase });
+		Input.SetTouches(new Touch { position = position, deltaPosition = delta, phase = phase });
 		Frames(1);
 	}
 
@@ -281,7 +281,7 @@ public static class Commands
 				return null;
 			}
 			Vector2 position = new Vector2(Float(xy[0]), Float(xy[1]));
-			return new PointerEventData { position = position, pressPosition = position };
+			return new PointerEventData { position = position };
 		}
 		return null;
 	}

@@ -20,12 +20,9 @@ public static class Scenes
 
 		GamePrefabsSO prefabs = ScriptableObject.CreateInstance<GamePrefabsSO>();
 		prefabs.name = "GamePrefabs";
-		prefabs.menuMusic = Art.MenuMusic;
 		prefabs.gameMusic = Art.GameMusic;
 		prefabs.winSound = Art.WinSound;
 		prefabs.loseSound = Art.LoseSound;
-		prefabs.canvasHealthBar = BotPrefabs.HealthBarCanvas;
-		prefabs.onDeathFallLayerMask = LayerMask.GetMask("Default", "Map");
 		Resources.Register("GamePrefabs", prefabs);
 
 		Engine.RegisterScene(Loading, LoadingScene.Build);

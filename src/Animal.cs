@@ -89,18 +89,10 @@ public class Animal : MonoBehaviour
 		private set;
 	}
 
-	private bool gravity;
-
 	public bool useGravity
 	{
-		get
-		{
-			return gravity;
-		}
 		set
 		{
-			gravity = value;
-
 			if (rb != null)
 			{
 				rb.useGravity = value;

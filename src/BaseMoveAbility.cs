@@ -206,7 +206,7 @@ public abstract class BaseMoveAbility : PassiveAbility
 	public float moveSpeed = 1f;
 	public float rotateSpeed = 90f;
 
-	/// <summary> How long an attack animation holds the move (AttackAbility sets it) </summary>
+	/// <summary> Set by AttackAbility </summary>
 	[HideInInspector]
 	public float delay;
 

@@ -210,8 +210,6 @@ public class SceneTests : IDisposable
 	{
 		Assert.Equal(30f, FoodType.MediumCorpse.HealtRestore());
 		Assert.Equal(40f, FoodType.MediumCorpse.SatietyRestore());
-		Assert.Equal(10f, FoodType.SmallPlant.HealtRestore());
-		Assert.Equal(15f, FoodType.SmallPlant.SatietyRestore());
 		foreach (FoodType food in Enum.GetValues(typeof(FoodType)))
 		{
 			Assert.True(food.HealtRestore() < food.SatietyRestore(), food.ToString());

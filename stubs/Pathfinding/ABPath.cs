@@ -6,10 +6,8 @@ namespace Pathfinding
 	public class ABPath : Path
 	{
 		/// <summary>
-		/// The start point as requested; startPoint and endPoint are the nodes found for the two ends.
+		/// The start point as requested.
 		/// </summary>
 		public Vector3 originalStartPoint;
-		public Vector3 startPoint;
-		public Vector3 endPoint;
 	}
 }

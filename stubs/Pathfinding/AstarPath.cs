@@ -16,11 +16,9 @@ public class AstarPath : MonoBehaviour
 	public List<Vector3> nodes;
 	public List<List<int>> links;
 
-	private static readonly string[] tagNames = { "Basic Ground" };
-
 	public static string[] FindTagNames()
 	{
-		return tagNames;
+		return new string[0];
 	}
 
 	/// <summary>

@@ -12,8 +12,6 @@ namespace Pathfinding
 		public List<Vector3> vectorPath = new List<Vector3>();
 		public bool error;
 
-		private readonly List<object> claims = new List<object>();
-
 		public void Error()
 		{
 			error = true;
@@ -21,12 +19,10 @@ namespace Pathfinding
 
 		public void Claim(object o)
 		{
-			claims.Add(o);
 		}
 
 		public void Release(object o)
 		{
-			claims.Remove(o);
 		}
 	}
 }

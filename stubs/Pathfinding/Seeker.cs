@@ -49,8 +49,6 @@ namespace Pathfinding
 			}
 			else
 			{
-				p.startPoint = astar.nodes[startNode];
-				p.endPoint = astar.nodes[endNode];
 				foreach (int i in found)
 				{
 					p.vectorPath.Add(astar.nodes[i]);

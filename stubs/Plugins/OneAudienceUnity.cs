@@ -3,14 +3,12 @@ using UnityEngine;
 
 public class OneAudienceUnity : MonoBehaviour
 {
-	public string appKey;
 	public bool initialized;
 	public bool optedOut;
 	public string emailAddress;
 
 	public void init(string key)
 	{
-		appKey = key;
 		initialized = true;
 	}
 

@@ -43,11 +43,5 @@ namespace UnityEngine
 		{
 			ints[name] = value;
 		}
-
-		public int GetInteger(string name)
-		{
-			int value;
-			return ints.TryGetValue(name, out value) ? value : 0;
-		}
 	}
 }

@@ -34,10 +34,5 @@ namespace UnityEngine
 		{
 			set { enabledValue = value; }
 		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return enabledValue && gameObject.activeInHierarchy; }
-		}
 	}
 }

@@ -6,10 +6,5 @@ namespace UnityEngine
 		public Collider collider { get; set; }
 
 		public ContactPoint[] contacts { get; set; }
-
-		public GameObject gameObject
-		{
-			get { return collider != null ? collider.gameObject : null; }
-		}
 	}
 }

@@ -56,14 +56,6 @@ namespace UnityEngine
 			requestedScene = buildIndex;
 		}
 
-		public static void Run(float seconds, float step = 0.02f)
-		{
-			for (float passed = 0; passed < seconds - step * 0.5f; passed += step)
-			{
-				Frame(step);
-			}
-		}
-
 		public static void Frame(float deltaTime)
 		{
 			Time.Advance(deltaTime);
@@ -92,7 +84,6 @@ namespace UnityEngine
 					}
 				}
 			}
-			Send("LateUpdate");
 
 			foreach (KeyValuePair<Object, double> entry in pendingDestroy.ToArray())
 			{

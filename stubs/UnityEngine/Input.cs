@@ -4,7 +4,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		private static Touch[] touchList = new Touch[0];
-		private static readonly bool[] held = new bool[3];
 		private static readonly bool[] down = new bool[3];
 		private static readonly bool[] up = new bool[3];
 
@@ -19,19 +18,9 @@ namespace UnityEngine
 			get { return touchList.Length; }
 		}
 
-		public static Touch[] touches
-		{
-			get { return (Touch[])touchList.Clone(); }
-		}
-
 		public static Touch GetTouch(int index)
 		{
 			return touchList[index];
-		}
-
-		public static bool GetMouseButton(int button)
-		{
-			return held[button];
 		}
 
 		public static bool GetMouseButtonDown(int button)
@@ -47,7 +36,6 @@ namespace UnityEngine
 		/// <summary> Stand-in only: a press or a release that the next frame sees </summary>
 		public static void SetMouseButton(int button, bool pressed)
 		{
-			held[button] = pressed;
 			down[button] = pressed;
 			up[button] = !pressed;
 		}
@@ -71,7 +59,6 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			EndFrame();
-			held[0] = held[1] = held[2] = false;
 			touchList = new Touch[0];
 			mousePosition = Vector3.zero;
 		}

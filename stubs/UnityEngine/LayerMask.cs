@@ -25,11 +25,6 @@ namespace UnityEngine
 			return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
 		}
 
-		public static string LayerToName(int layer)
-		{
-			return layer >= 0 && layer < names.Length ? names[layer] : "";
-		}
-
 		public static int GetMask(params string[] layerNames)
 		{
 			int mask = 0;

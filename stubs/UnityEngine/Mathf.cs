@@ -78,69 +78,14 @@ namespace UnityEngine
 			return a + (b - a) * Clamp01(t);
 		}
 
-		public static float InverseLerp(float a, float b, float value)
-		{
-			if (a != b)
-			{
-				return Clamp01((value - a) / (b - a));
-			}
-			return 0f;
-		}
-
-		public static float Sqrt(float f)
-		{
-			return (float)Math.Sqrt(f);
-		}
-
-		public static float Sin(float f)
-		{
-			return (float)Math.Sin(f);
-		}
-
-		public static float Cos(float f)
-		{
-			return (float)Math.Cos(f);
-		}
-
 		public static float Tan(float f)
 		{
 			return (float)Math.Tan(f);
 		}
 
-		public static float Atan2(float y, float x)
-		{
-			return (float)Math.Atan2(y, x);
-		}
-
-		public static float Acos(float f)
-		{
-			return (float)Math.Acos(f);
-		}
-
 		public static float Log(float f, float p)
 		{
 			return (float)Math.Log(f, p);
-		}
-
-		public static float Pow(float f, float p)
-		{
-			return (float)Math.Pow(f, p);
-		}
-
-		/// <summary> Halves round to the even number, as System.Math.Round does. </summary>
-		public static float Round(float f)
-		{
-			return (float)Math.Round(f);
-		}
-
-		public static float Floor(float f)
-		{
-			return (float)Math.Floor(f);
-		}
-
-		public static int FloorToInt(float f)
-		{
-			return (int)Math.Floor(f);
 		}
 
 		public static int RoundToInt(float f)
@@ -152,37 +97,6 @@ namespace UnityEngine
 		public static float Sign(float f)
 		{
 			return f >= 0f ? 1f : -1f;
-		}
-
-		public static bool Approximately(float a, float b)
-		{
-			return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
-		}
-
-		/// <summary> Wraps t into 0..length. </summary>
-		public static float Repeat(float t, float length)
-		{
-			return Clamp(t - Floor(t / length) * length, 0f, length);
-		}
-
-		/// <summary> The shortest signed difference between two angles in degrees, in -180..180. </summary>
-		public static float DeltaAngle(float current, float target)
-		{
-			float delta = Repeat(target - current, 360f);
-			if (delta > 180f)
-			{
-				delta -= 360f;
-			}
-			return delta;
-		}
-
-		public static float MoveTowards(float current, float target, float maxDelta)
-		{
-			if (Abs(target - current) <= maxDelta)
-			{
-				return target;
-			}
-			return current + Sign(target - current) * maxDelta;
 		}
 	}
 }

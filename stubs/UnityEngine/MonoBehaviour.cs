@@ -30,10 +30,5 @@ namespace UnityEngine
 		{
 			coroutines.Remove(coroutine);
 		}
-
-		public void StopAllCoroutines()
-		{
-			coroutines.Clear();
-		}
 	}
 }

@@ -22,11 +22,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public int GetInstanceID()
-		{
-			return instanceId;
-		}
-
 		public static bool operator ==(Object a, Object b)
 		{
 			bool aNull = a is null || a.destroyed;
@@ -66,16 +61,6 @@ namespace UnityEngine
 		}
 
 		#region Instantiate and Destroy
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Engine.Clone(original, null, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Engine.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
-		}
-
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Engine.Clone(original, null, true, position, rotation);
@@ -92,14 +77,6 @@ namespace UnityEngine
 			if (obj)
 			{
 				Engine.QueueDestroy(obj, t);
-			}
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if (obj)
-			{
-				Engine.DestroyNow(obj);
 			}
 		}
 

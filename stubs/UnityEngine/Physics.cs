@@ -120,16 +120,6 @@ namespace UnityEngine
 			touching = new HashSet<(Collider, Collider)>();
 		}
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-		{
-			return Raycast(ray, out hitInfo, Mathf.Infinity, ~0, QueryTriggerInteraction.UseGlobal);
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-		{
-			return Raycast(ray, out hitInfo, maxDistance, ~0, QueryTriggerInteraction.UseGlobal);
-		}
-
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
 			return Raycast(ray, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);

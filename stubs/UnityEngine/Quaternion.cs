@@ -262,17 +262,6 @@ namespace UnityEngine
 			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 		}
 
-		/// <summary> The angle in degrees between two rotations, 0..180. </summary>
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			if (dot > 1f - kEpsilon)
-			{
-				return 0f;
-			}
-			return (float)(Math.Acos(dot) * 2.0 * 180.0 / Math.PI);
-		}
-
 		/// <summary> lhs * rhs turns by rhs first, then by lhs. </summary>
 		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
 		{

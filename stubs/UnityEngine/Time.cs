@@ -4,7 +4,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		private static double timeValue;
-		private static double unscaledTimeValue;
 
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
@@ -17,11 +16,6 @@ namespace UnityEngine
 		public static double timeAsDouble
 		{
 			get { return timeValue; }
-		}
-
-		public static float unscaledTime
-		{
-			get { return (float)unscaledTimeValue; }
 		}
 
 		public static float deltaTime
@@ -46,7 +40,6 @@ namespace UnityEngine
 		{
 			frameCount++;
 			unscaledDeltaTime = delta;
-			unscaledTimeValue += delta;
 			deltaTime = delta * timeScale;
 			timeValue += deltaTime;
 		}
@@ -54,7 +47,6 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			timeValue = 0;
-			unscaledTimeValue = 0;
 			timeScale = 1f;
 			deltaTime = 0;
 			unscaledDeltaTime = 0;

@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine: position, rotation and scale in a parent hierarchy.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		private Transform parentValue;
@@ -39,11 +38,6 @@ namespace UnityEngine
 		public Transform Find(string name)
 		{
 			return children.FirstOrDefault(c => c.name == name);
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return children.ToList().GetEnumerator();
 		}
 
 		public void SetParent(Transform newParent)
@@ -153,11 +147,6 @@ namespace UnityEngine
 			return new Vector3(local.x / scale.x, local.y / scale.y, local.z / scale.z);
 		}
 
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
 		public Vector3 InverseTransformDirection(Vector3 direction)
 		{
 			return Quaternion.Inverse(rotation) * direction;
@@ -176,11 +165,6 @@ namespace UnityEngine
 			rotation = rotation * Quaternion.Euler(xAngle, yAngle, zAngle);
 		}
 
-		public void LookAt(Vector3 worldPosition)
-		{
-			LookAt(worldPosition, Vector3.up);
-		}
-
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
 			Vector3 direction = worldPosition - position;
@@ -188,11 +172,6 @@ namespace UnityEngine
 			{
 				rotation = Quaternion.LookRotation(direction, worldUp);
 			}
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position, Vector3.up);
 		}
 		#endregion
 	}

@@ -19,32 +19,10 @@ namespace UnityEngine
 		}
 
 		public static Vector2 zero => new Vector2(0f, 0f);
-		public static Vector2 one => new Vector2(1f, 1f);
-		public static Vector2 up => new Vector2(0f, 1f);
-		public static Vector2 right => new Vector2(1f, 0f);
 
 		public float magnitude => (float)Math.Sqrt(x * x + y * y);
 
 		public float sqrMagnitude => x * x + y * y;
-
-		/// <summary> A unit vector, or zero when the vector is too short to have a direction. </summary>
-		public Vector2 normalized
-		{
-			get
-			{
-				float mag = magnitude;
-				if (mag > kEpsilon)
-				{
-					return this / mag;
-				}
-				return zero;
-			}
-		}
-
-		public static float Distance(Vector2 a, Vector2 b)
-		{
-			return (a - b).magnitude;
-		}
 
 		public static Vector2 operator +(Vector2 a, Vector2 b)
 		{
@@ -54,21 +32,6 @@ namespace UnityEngine
 		public static Vector2 operator -(Vector2 a, Vector2 b)
 		{
 			return new Vector2(a.x - b.x, a.y - b.y);
-		}
-
-		public static Vector2 operator -(Vector2 a)
-		{
-			return new Vector2(-a.x, -a.y);
-		}
-
-		public static Vector2 operator *(Vector2 a, float d)
-		{
-			return new Vector2(a.x * d, a.y * d);
-		}
-
-		public static Vector2 operator *(float d, Vector2 a)
-		{
-			return new Vector2(a.x * d, a.y * d);
 		}
 
 		public static Vector2 operator /(Vector2 a, float d)

@@ -6,9 +6,6 @@ namespace UnityEngine.EventSystems
 		/// <summary> Screen position in pixels. </summary>
 		public Vector2 position { get; set; }
 
-		/// <summary> Movement since the last event. </summary>
-		public Vector2 delta { get; set; }
-
 		/// <summary> Screen position of the press. </summary>
 		public Vector2 pressPosition { get; set; }
 	}

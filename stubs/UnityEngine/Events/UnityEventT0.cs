@@ -28,17 +28,6 @@ namespace UnityEngine.Events
 			Calls.Add(call);
 		}
 
-		/// <summary> Removes every registration of this callback. </summary>
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			Calls.RemoveAll(c => c == call);
-		}
-
-		public void RemoveAllListeners()
-		{
-			Calls.Clear();
-		}
-
 		/// <summary> Calls the listeners in the order they were added; changes during the call apply next time. </summary>
 		public void Invoke(T0 arg0)
 		{
