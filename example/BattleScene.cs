@@ -31,8 +31,9 @@ public static class BattleScene
 				tile.tag = "WayPoint";
 				tile.layer = mapLayer;
 				tile.AddComponent<WayPoint>();
-				// A gap between the boxes, so a small feet trigger touches one tile at a time.
-				tile.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.2f, 0.8f);
+				// A gap between the boxes, so a small feet trigger touches one tile at a time and
+				// passes between two tiles at their corners.
+				tile.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.2f, 0.6f);
 				tile.AddComponent<MeshRenderer>().sharedMaterial = Art.Tile;
 			}
 		}

@@ -89,10 +89,12 @@ public static class BotPrefabs
 			: null;
 		// The attack trigger reaches the eight neighbouring tiles whichever way either bot faces.
 		PlayerTriggerCollider attackTrigger = Layout.Trigger("AttackTrigger", root.transform, new Vector3(2.6f, 1, 2.6f));
-		// The feet reach from heel to toe: long enough to bridge the gap between two tiles while
-		// stepping forward (the next tile is entered before the last one is left), narrow enough
-		// to miss the side tiles when crossing a corner.
-		PlayerTriggerCollider feet = Layout.Trigger("FeetTrigger", root.transform, new Vector3(0.1f, 1, 0.6f));
+		// The feet reach from heel to toe, a little further back than forward: long enough to
+		// bridge the gap between two tiles, straight or diagonal (the next tile is entered before
+		// the last one is left), narrow enough to pass between two tiles when moving two across
+		// and one forward.
+		PlayerTriggerCollider feet = Layout.Trigger("FeetTrigger", root.transform, new Vector3(0.05f, 1, 0.85f));
+		feet.GetComponent<BoxCollider>().center = new Vector3(0, 0, -0.05f);
 
 		Health health = Ability<Health>("Health", root);
 		Stat(health, 100, 20);
@@ -117,7 +119,7 @@ public static class BotPrefabs
 		MoveAbility move = Ability<MoveAbility>("Move", root);
 		move.moveSounds = new[] { Art.Step1, Art.Step2 };
 		// Turns quickly for its pace, so it walks nearly straight from tile to tile.
-		move.rotateSpeed = 360;
+		move.rotateSpeed = 720;
 
 		HealthBarAbility bar = Ability<HealthBarAbility>("HealthBar", root);
 		Layout.SetField(bar, "canvasHealthBar", HealthBarCanvas);

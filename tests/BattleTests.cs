@@ -128,6 +128,12 @@ public class BattleTests
 		Assert.Equal(new Vector3(5, 0, 2), hero.transform.position);
 		// Faces the nearest enemy, at (4, 0).
 		Assert.InRange(hero.transform.eulerAngles.y, 200, 212);
+
+		// Two across and one forward, on both points.
+		Play.Do("tap 2 4");
+		Play.Do("tap 0 3");
+		Play.Do("wait 3");
+		Assert.Equal(new Vector3(0, 0, 3), Hero(0).transform.position);
 	}
 
 	[Fact]
