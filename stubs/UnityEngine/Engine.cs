@@ -339,7 +339,7 @@ namespace UnityEngine
 		#region Instantiate
 		/// <summary> Copies an object's hierarchy as Unity does: serialized fields copied, references inside the copy
 		/// pointed at the copies, then Awake and OnEnable on the active copies </summary>
-		internal static Object Clone(Object original, Transform parent, bool setPose, Vector3 position, Quaternion rotation)
+		internal static Object Clone(Object original, Transform parent, Vector3 position, Quaternion rotation)
 		{
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
 			if (source == null)
@@ -364,11 +364,8 @@ namespace UnityEngine
 
 			copy.name = source.name + "(Clone)";
 			copy.transform.SetParent(parent, false);
-			if (setPose)
-			{
-				copy.transform.position = position;
-				copy.transform.rotation = rotation;
-			}
+			copy.transform.position = position;
+			copy.transform.rotation = rotation;
 			foreach (GameObject go in map.Values.OfType<GameObject>())
 			{
 				go.building = false;

@@ -63,12 +63,12 @@ namespace UnityEngine
 		#region Instantiate and Destroy
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			return (T)Engine.Clone(original, null, true, position, rotation);
+			return (T)Engine.Clone(original, null, position, rotation);
 		}
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
 		{
-			return (T)Engine.Clone(original, parent, true, position, rotation);
+			return (T)Engine.Clone(original, parent, position, rotation);
 		}
 
 		/// <summary> The object goes at the end of the frame in which t seconds have passed </summary>

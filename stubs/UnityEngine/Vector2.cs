@@ -34,11 +34,6 @@ namespace UnityEngine
 			return new Vector2(a.x - b.x, a.y - b.y);
 		}
 
-		public static Vector2 operator /(Vector2 a, float d)
-		{
-			return new Vector2(a.x / d, a.y / d);
-		}
-
 		/// <summary> Equal when closer than 1e-5, as in Unity. </summary>
 		public static bool operator ==(Vector2 lhs, Vector2 rhs)
 		{

@@ -5,8 +5,5 @@ namespace UnityEngine.EventSystems
 	{
 		/// <summary> Screen position in pixels. </summary>
 		public Vector2 position { get; set; }
-
-		/// <summary> Screen position of the press. </summary>
-		public Vector2 pressPosition { get; set; }
 	}
 }
