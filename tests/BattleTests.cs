@@ -254,6 +254,22 @@ public class BattleTests
 		Assert.True(Game.playerBots.Sum(Hp) < 300);
 	}
 
+	[Fact]
+	public void AHeroKilledInsideAnEnemysReachCountsOnce()
+	{
+		Play.Start(Scenes.Battle, 2);
+		Play.Do("wait 10");
+		Play.Do("tap 3 4");
+		Play.Do("tap 3 3");
+		Play.Do("wait 2");
+		Play.Do("click GameplayController OnEndTurnButton");
+		// The corpse's new collider enters the enemies' triggers in their turn.
+		Kill(Hero(1), Enemy(1));
+		Play.Do("wait 3.5");
+		Assert.Equal(1, Game.DeadAllies);
+		Assert.False(Game.losePanel.activeSelf);
+	}
+
 	[Theory]
 	[InlineData(0, 250)]
 	[InlineData(1, 125)]
@@ -414,9 +430,11 @@ public class BattleTests
 		Hero(1).GetAbility<AttackAbility>().AttackAnimal(enemy);
 		Assert.True(Playing("Attack"));
 		Play.Do("wait 0.3");
-		// Seed 1: this blow is dodged, the next one hits.
+		// Seed 1: this blow is dodged, the next one hits; only an attack plays the hit sound.
 		Assert.True(Playing("Dodge"));
-		Assert.True(enemy.GetAbility<Health>().TryDamage(Hero(1), "test", 10, true));
+		Hero(1).GetAbility<AttackAbility>().AttackAnimal(enemy);
+		Play.Do("wait 0.3");
+		Assert.True(Hp(enemy) < 100);
 		Assert.True(Playing("Hit"));
 		Kill(enemy, Hero(1));
 		Assert.True(Playing("Death"));
