@@ -41,7 +41,7 @@ public class CameraController : MonoBehaviour
     private void Awake()
     {
         directions = new List<MoveDirectiion>();
-        if (cameraTransform == null)
+        if (cameraTransform == null && GetComponent<Camera>() != null)
         {
             cameraTransform = GetComponent<Camera>().transform;
         }
@@ -151,13 +151,14 @@ public class CameraController : MonoBehaviour
         // Any direction other than Left turns the camera positively.
         int a = (directiion == MoveDirectiion.Left) ? -1 : 1;
         camTrans.Rotate(new Vector3(0, 1, 0), Time.deltaTime * rotateSpeed * a);
-        if (!(camTrans.eulerAngles.y > startEuler + 45) && !(camTrans.eulerAngles.y < startEuler - 45))
+        // The turn is measured the short way round, so a start near 0 is not confused by the wrap to 360.
+        if (!(Mathf.DeltaAngle(startEuler, camTrans.eulerAngles.y) > 45) && !(Mathf.DeltaAngle(startEuler, camTrans.eulerAngles.y) < -45))
         {
             return;
         }
         camTrans.eulerAngles= new Vector3(
             camTrans.eulerAngles.x,
-            Mathf.Clamp(camTrans.eulerAngles.y, startEuler-45, startEuler+45),
+            startEuler + Mathf.Clamp(Mathf.DeltaAngle(startEuler, camTrans.eulerAngles.y), -45, 45),
             camTrans.eulerAngles.z);
     }
 }

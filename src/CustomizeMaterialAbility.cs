@@ -79,7 +79,7 @@ public class CustomizeMaterialAbility : CustomizeAbillity {
   private void CheckSkins() {
     // With no skins set, the first renderer's current materials become the only skin.
     if (skins == null || skins.Length == 0) {
-      if (renderers != null && renderers[0] != null) {
+      if (renderers != null && renderers.Length > 0 && renderers[0] != null) {
         var skin = new Skin() { materials = renderers[0].sharedMaterials };
         skins = new Skin[] { skin };
       }

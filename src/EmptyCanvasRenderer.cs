@@ -9,4 +9,9 @@ public class EmptyCanvasRenderer : Graphic
 	private void Test()
 	{ 
 	}
+
+	protected override void OnPopulateMesh(VertexHelper vh)
+	{
+		vh.Clear();
+	}
 }

@@ -38,8 +38,10 @@ public class Health : StatAbility
     Debug.LogWarning($"{animal.name} getHit");
     Damaged?.Invoke(source, this, message);
 
-    // Each hit spawns one random effect, destroyed after 3 seconds.
-    GameObject.Destroy(GameObject.Instantiate(damagedEffects.RandomItem(), transform.position, Quaternion.identity), 3);
+    // Each hit spawns one random effect, if there are any, destroyed after 3 seconds.
+    if (damagedEffects != null && damagedEffects.Length > 0) {
+      GameObject.Destroy(GameObject.Instantiate(damagedEffects.RandomItem(), transform.position, Quaternion.identity), 3);
+    }
 
     // True means hit or killed; only a dodge returns false.
     if (Value <= 0) {

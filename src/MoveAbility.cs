@@ -110,6 +110,8 @@ public class MoveAbility : BaseMoveAbility
     // Forward is flattened and normalised, so slope pitch does not shrink horizontal speed.
     totalVelocity = animal.animalTransform.forward.XZ().normalized * moveDirection.z * moveSpeed *
                      speedMultiplier * upModifier;
+    // Trimming also clears the contacts gathered since the last step.
+    trimmedVelocity = CheckContactedAnimals();
 
     if (animal.cc != null) {
       animal.cc.Move(totalVelocity * refreshTime);

@@ -57,6 +57,7 @@ public class PathFindAbility : PassiveAbility {
 
 	protected float minMoveScale = 0.05f;
 	private bool startHasRun = false;
+	private Coroutine searchCoroutine;
 
 	/// <summary>
 	/// -9999 lets the first TrySearchPath pass the repathRate check at once.
@@ -137,7 +138,7 @@ public class PathFindAbility : PassiveAbility {
 		// and the search loop.
 		if (startHasRun) {
 			seeker.pathCallback += OnPathComplete;
-			StartCoroutine(RepeatTrySearchPath());
+			searchCoroutine = StartCoroutine(RepeatTrySearchPath());
 		}
 	}
 
@@ -159,7 +160,9 @@ public class PathFindAbility : PassiveAbility {
 			seeker.pathCallback -= OnPathComplete;
 		}
 
-		StopCoroutine(RepeatTrySearchPath());
+		if (searchCoroutine != null) {
+			StopCoroutine(searchCoroutine);
+		}
 	}
 
 	public void OnStop() {
@@ -285,7 +288,7 @@ public class PathFindAbility : PassiveAbility {
 			int steps = (int)(magn/pickNextWaypointDist);
 			
 			for (int i = 0; i <= steps; i++) {
-				CalculateVelocity(GetFeetPosition());
+				CalculateVelocity(p1);
 				p1 += dir;
 			}
 		}
@@ -396,7 +399,7 @@ public class PathFindAbility : PassiveAbility {
 			}
 
 			if (target != null && needToLookAtTarget) {
-				return new Vector3(0, Vector3.Angle(targetPoint, target.position));
+				return new Vector3(0, Vector3.Angle(tr.forward, target.position - tr.position));
 			}
 
 			return Vector3.zero;

@@ -11,6 +11,7 @@ public class PlayerTriggerCollider : MonoBehaviour {
     public bool recheckObjects;
 
     [SerializeField] private List<IItemChecker> itemCheckers; //every unique item checker, that checks triggered component
+    private List<Collider> collidedColliders = new List<Collider>(); //every triggered collider, several for one object
     private Coroutine mainCoroutine;
 
     void Awake () {
@@ -50,12 +51,18 @@ public class PlayerTriggerCollider : MonoBehaviour {
         // The list holds each object once, even when it has several colliders.
         if (!collidedObjects.Contains(col.gameObject)) 
             collidedObjects.Add(col.gameObject);
+        collidedColliders.Add(col);
 
         for (int j = 0; j < itemCheckers.Count; j++) 
             itemCheckers[j].CheckItem(col.gameObject, this);
     }
     public void OnTriggerExit(Collider col)
     {
+        // The object stays while another of its colliders is still inside. A collider that is destroyed
+        // or disabled sends no exit, so it is dropped here.
+        collidedColliders.RemoveAll(c => c == null || !c.enabled || c == col);
+        if (collidedColliders.Exists(c => c.gameObject == col.gameObject))
+            return;
         collidedObjects.Remove(col.gameObject);
 
         for (int j = 0; j < itemCheckers.Count; j++)

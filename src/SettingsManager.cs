@@ -36,6 +36,10 @@ public class SettingsManager : MonoBehaviour
 
     void Awake()
     {
+        // A manager that Instance made has no GUI to load into.
+        if (soundSlider == null || musicSlider == null)
+            return;
+
         // Loaded before the listeners are added, so setting the sliders here raises no callback;
         // LoadPlayerPrefs applies the values itself.
         LoadPlayerPrefs();

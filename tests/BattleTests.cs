@@ -165,6 +165,7 @@ public class BattleTests
 	{
 		Play.Start(Scenes.Battle, 1);
 		Bot enemy = Enemy(1);
+		enemy.GetAbility<Health>().damagedEffects = null;
 		Kill(enemy, Hero(1));
 		Assert.True(enemy.animators[0].GetBool("dead"));
 		Assert.All(enemy.abilities, a => Assert.False(a.active));

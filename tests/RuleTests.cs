@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Pathfinding;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -17,6 +18,7 @@ public class RuleTests : IDisposable
 	private class Recorder : IItemChecker
 	{
 		public List<GameObject> seen = new List<GameObject>();
+		public List<GameObject> left = new List<GameObject>();
 
 		public void CheckItem(GameObject item, PlayerTriggerCollider trigger)
 		{
@@ -25,6 +27,7 @@ public class RuleTests : IDisposable
 
 		public void UncheckItem(GameObject item, PlayerTriggerCollider trigger)
 		{
+			left.Add(item);
 		}
 	}
 
@@ -136,6 +139,31 @@ public class RuleTests : IDisposable
 		Assert.Equal(objects, recorder.seen);
 	}
 
+	[Fact]
+	public void TriggerKeepsAnObjectWhileAnotherOfItsCollidersIsInside()
+	{
+		Play.Start(Scenes.Battle);
+		PlayerTriggerCollider reach = Play.Game.playerBots[1].GetAbility<ManualBotControl>().trigger;
+		GameObject crate = new GameObject("crate");
+		BoxCollider first = crate.AddComponent<BoxCollider>();
+		BoxCollider second = crate.AddComponent<BoxCollider>();
+		BoxCollider third = crate.AddComponent<BoxCollider>();
+		Recorder recorder = new Recorder();
+		reach.AddItemChecker(recorder);
+
+		reach.OnTriggerEnter(first);
+		reach.OnTriggerEnter(second);
+		reach.OnTriggerEnter(third);
+		reach.OnTriggerExit(first);
+		Assert.Contains(crate, reach.collidedObjects);
+		Assert.Empty(recorder.left);
+		// A disabled collider sends no exit, so it no longer holds the object inside.
+		second.enabled = false;
+		reach.OnTriggerExit(third);
+		Assert.DoesNotContain(crate, reach.collidedObjects);
+		Assert.Equal(new[] { crate }, recorder.left);
+	}
+
 	[Theory]
 	[InlineData("B", 2, 0f)]
 	[InlineData("L", 0, 0f)]
@@ -160,6 +188,20 @@ public class RuleTests : IDisposable
 			CameraController.RotateCam(CameraController.MoveDirectiion.Left);
 		}
 		Assert.Equal(135f, rig.eulerAngles.y, 1);
+	}
+
+	[Fact]
+	public void CameraWithoutItsOwnCameraTurnsTheMainOneAcrossNorth()
+	{
+		Play.Start(Scenes.Battle);
+		Transform main = Camera.main.transform;
+		main.parent = null;
+		main.rotation = Quaternion.identity;
+		new GameObject("rig").AddComponent<CameraController>();
+
+		// 20 degrees a second for one 0.02 s frame: 0.4 degrees to the left of north.
+		CameraController.RotateCam(CameraController.MoveDirectiion.Left);
+		Assert.Equal(359.6f, main.eulerAngles.y, 1);
 	}
 
 	[Fact]
@@ -218,6 +260,24 @@ public class RuleTests : IDisposable
 		path.canSearch = false;
 		Play.Do("wait 0.6");
 		Assert.Equal(0f, path.TrySearchPath());
+	}
+
+	[Fact]
+	public void DeactivatedPathFindingStopsSearching()
+	{
+		Play.Start(Scenes.Battle);
+		Bot hero = Play.Game.playerBots[0];
+		PathFindAbility path = hero.GetAbility<PathFindAbility>();
+		path.SetTarget(hero, Play.Game.enemies[0].transform);
+		path.targetReached = true;
+		// The ability's object stays active, so only the ability itself can stop its search loop.
+		path.disableAbilityItself = false;
+		path.AddDeactivator(Play.Game);
+		int searches = 0;
+		path.GetComponent<Seeker>().pathCallback += p => searches++;
+
+		Play.Do("wait 1");
+		Assert.Equal(0, searches);
 	}
 
 	[Fact]

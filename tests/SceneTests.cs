@@ -141,6 +141,15 @@ public class SceneTests : IDisposable
 		settings = Object.FindObjectOfType<SettingsManager>();
 		Assert.Equal(0.4f, settings.soundSlider.value);
 		Assert.True(settings.MusicOffImage.activeSelf);
+
+		// The battle has no settings manager: asking for one makes a plain one without errors.
+		Play.Do("load 2");
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		Assert.NotNull(SettingsManager.Instance);
+		Console.SetOut(console);
+		Assert.DoesNotContain("Error", log.ToString());
 	}
 
 	[Fact]
@@ -178,7 +187,8 @@ public class SceneTests : IDisposable
 		Play.Do("mouse down 640 360");
 		Play.Do("click LevelPanel SetActiveSwipe true");
 		Play.Do("mouse move -5000 360");
-		Assert.Equal(-5640 * 0.02f, swipe.dx, 2);
+		// 5640 pixels in one 0.02 s frame.
+		Assert.Equal(-5640 / 0.02f, swipe.dx, 0);
 		Play.Do("wait 1");
 		Assert.Equal(-600f, panel.position.x);
 		Play.Do("mouse move 9000 360");

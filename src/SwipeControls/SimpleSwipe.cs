@@ -85,8 +85,9 @@ namespace SwipeControls
                 if (dt < 0)
                 {
                     dt = 0;
-                    // Unsampled dx and dy are still scaled by frame time below each frame, so they
-                    // shrink toward zero.
+                    // Unsampled dx and dy are zeroed, as dividing them by frame time below each
+                    // frame would make them grow.
+                    dx = dy = 0;
                     b = false; //stop calculation
                 }
                 else
@@ -114,15 +115,15 @@ namespace SwipeControls
 
                 if (isUnscaledDeltaTime)
                 {
-                    // Pixels moved this frame times frame time: 12 px at 0.02 s gives 0.24.
-                    // Unscaled time keeps this nonzero while Time.timeScale is 0.
-                    dx *= Time.unscaledDeltaTime;
-                    dy *= Time.unscaledDeltaTime;
+                    // Pixels moved this frame over frame time: 12 px at 0.02 s gives 600 px/s.
+                    // Unscaled time keeps this defined while Time.timeScale is 0.
+                    dx /= Time.unscaledDeltaTime;
+                    dy /= Time.unscaledDeltaTime;
                 }
                 else
                 {
-                    dx *= Time.deltaTime;
-                    dy *= Time.deltaTime;
+                    dx /= Time.deltaTime;
+                    dy /= Time.deltaTime;
                 }
             }
             else

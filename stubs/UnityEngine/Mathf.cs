@@ -98,5 +98,20 @@ namespace UnityEngine
 		{
 			return f >= 0f ? 1f : -1f;
 		}
+
+		/// <summary> The shortest turn from current to target, in -180..180 degrees. </summary>
+		public static float DeltaAngle(float current, float target)
+		{
+			float delta = (target - current) % 360f;
+			if (delta > 180f)
+			{
+				return delta - 360f;
+			}
+			if (delta < -180f)
+			{
+				return delta + 360f;
+			}
+			return delta;
+		}
 	}
 }

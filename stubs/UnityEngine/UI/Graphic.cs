@@ -16,5 +16,12 @@ namespace UnityEngine.UI
 				return rect;
 			}
 		}
+
+		/// <summary> Fills the mesh the canvas would draw: by default a quad over the rect. Nothing draws here. </summary>
+		protected virtual void OnPopulateMesh(VertexHelper vh)
+		{
+			vh.Clear();
+			vh.currentVertCount = 4;
+		}
 	}
 }
