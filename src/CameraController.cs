@@ -151,7 +151,8 @@ public class CameraController : MonoBehaviour
         // Any direction other than Left turns the camera positively.
         int a = (directiion == MoveDirectiion.Left) ? -1 : 1;
         camTrans.Rotate(new Vector3(0, 1, 0), Time.deltaTime * rotateSpeed * a);
-        // The turn is measured the short way round, so a start near 0 is not confused by the wrap to 360.
+        // The turn is measured the short way round, so a start near 0 is not confused by the wrap
+        // to 360.
         if (!(Mathf.DeltaAngle(startEuler, camTrans.eulerAngles.y) > 45) && !(Mathf.DeltaAngle(startEuler, camTrans.eulerAngles.y) < -45))
         {
             return;
