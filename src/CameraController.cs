@@ -153,13 +153,14 @@ public class CameraController : MonoBehaviour
         camTrans.Rotate(new Vector3(0, 1, 0), Time.deltaTime * rotateSpeed * a);
         // The turn is measured the short way round, so a start near 0 is not confused by the wrap
         // to 360.
-        if (!(Mathf.DeltaAngle(startEuler, camTrans.eulerAngles.y) > 45) && !(Mathf.DeltaAngle(startEuler, camTrans.eulerAngles.y) < -45))
+        float turn = Mathf.DeltaAngle(startEuler, camTrans.eulerAngles.y);
+        if (!(turn > 45) && !(turn < -45))
         {
             return;
         }
         camTrans.eulerAngles= new Vector3(
             camTrans.eulerAngles.x,
-            startEuler + Mathf.Clamp(Mathf.DeltaAngle(startEuler, camTrans.eulerAngles.y), -45, 45),
+            startEuler + Mathf.Clamp(turn, -45, 45),
             camTrans.eulerAngles.z);
     }
 }
