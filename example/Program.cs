@@ -27,7 +27,7 @@ public static class Program
 
 		UnityEngine.Random.InitState(seed);
 		Scenes.Register();
-		Engine.LoadScene(0);
+		Engine.LoadScene(Scenes.Loading);
 
 		string line;
 		while ((line = Console.ReadLine()) != null)

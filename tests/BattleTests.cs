@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The battle scene's jobs (JOBS.md 1-12, 14), played through the start's scene and commands.
+/// What the player does in the battle scene, played through the start's scene and commands.
 /// </summary>
 public class BattleTests
 {

@@ -209,7 +209,8 @@ public class RuleTests : IDisposable
 	{
 		Play.Start(Scenes.Menu);
 		SettingsManager settings = Object.FindObjectOfType<SettingsManager>();
-		// Muted and unmuted once (the mute path as Job19 checks it for the sounds); the button keeps 0.7.
+		// Muted and unmuted once (the mute path as SceneTests.SlidersSetSavedVolumesAndMuteRestores
+		// checks it for the sounds); the button keeps 0.7.
 		Play.Do("slider MusicSlider 0.7");
 		Play.Do("click SettingsManager OnButtonMuteMusic");
 		Play.Do("click SettingsManager OnButtonMuteMusic");

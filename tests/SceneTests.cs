@@ -7,7 +7,10 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary> Jobs 13 and 15-23 of JOBS.md, each through the start's scenes and the user's commands </summary>
+/// <summary>
+/// The camera, skins, levels, controls, loading, settings, cheats, level panel, plug-in starter
+/// and food, each through the start's scenes and the user's commands.
+/// </summary>
 public class SceneTests : IDisposable
 {
 	// SoundManager's volumes are static and outlive Engine.Reset.
@@ -19,7 +22,7 @@ public class SceneTests : IDisposable
 	private static int SceneIndex => SceneManager.GetActiveScene().buildIndex;
 
 	[Fact]
-	public void Job13_CameraPansWithinMarkersAndTurnsAtMost45Degrees()
+	public void CameraPansWithinMarkersAndTurnsAtMost45Degrees()
 	{
 		Play.Start(Scenes.Battle);
 		Transform rig = Object.FindObjectOfType<CameraController>().transform;
@@ -38,7 +41,7 @@ public class SceneTests : IDisposable
 	}
 
 	[Fact]
-	public void Job15_EnemySkinsAreRandomWrapAndRestoreAfterTempMaterial()
+	public void EnemySkinsAreRandomWrapAndRestoreAfterTempMaterial()
 	{
 		// Seed 1 picks EnemyA, whose skins are materials.
 		Play.Start(Scenes.Battle, 1);
@@ -63,7 +66,7 @@ public class SceneTests : IDisposable
 	}
 
 	[Fact]
-	public void Job16_EnemyLevelUpsSetMaxValues()
+	public void EnemyLevelUpsSetMaxValues()
 	{
 		Play.Start(Scenes.Menu);
 		Play.Do("click Cheats WinToFinal");
@@ -82,7 +85,7 @@ public class SceneTests : IDisposable
 	}
 
 	[Fact]
-	public void Job17_ControlsPanelDragTurnsRigsAndControlsButtonForwards()
+	public void ControlsPanelDragTurnsRigsAndControlsButtonForwards()
 	{
 		Play.Start(Scenes.Battle);
 		Play.Do("click ControlsPanel PointerDown 600,300");
@@ -109,7 +112,7 @@ public class SceneTests : IDisposable
 	}
 
 	[Fact]
-	public void Job18_LoadingWritesLocalDataThenLoadsMenu()
+	public void LoadingWritesLocalDataThenLoadsMenu()
 	{
 		// Play.Start runs the loading scene's first frame, where the ads load reports.
 		Play.Start(Scenes.Loading);
@@ -118,7 +121,7 @@ public class SceneTests : IDisposable
 	}
 
 	[Fact]
-	public void Job19_SlidersSetSavedVolumesAndMuteRestores()
+	public void SlidersSetSavedVolumesAndMuteRestores()
 	{
 		Play.Start(Scenes.Menu);
 		SettingsManager settings = Object.FindObjectOfType<SettingsManager>();
@@ -153,7 +156,7 @@ public class SceneTests : IDisposable
 	}
 
 	[Fact]
-	public void Job20_Cheats()
+	public void CheatsAddMoneyClearDataAndWinOrLose()
 	{
 		Play.Start(Scenes.Menu);
 		Play.Do("click Cheats AddMoney 100");
@@ -179,7 +182,7 @@ public class SceneTests : IDisposable
 	}
 
 	[Fact]
-	public void Job21_LevelPanelDragsWithinBordersAndSwipeReportsSpeed()
+	public void LevelPanelDragsWithinBordersAndSwipeReportsSpeed()
 	{
 		Play.Start(Scenes.Menu);
 		Transform panel = Object.FindObjectOfType<SwipePanelLevel>().transform;
@@ -200,7 +203,7 @@ public class SceneTests : IDisposable
 	}
 
 	[Fact]
-	public void Job22_OneAudienceStaysOffWithoutKeyButTakesOptOutAndEmail()
+	public void OneAudienceStaysOffWithoutKeyButTakesOptOutAndEmail()
 	{
 		Play.Start(Scenes.Loading);
 		// Play.Start's frame has left scene 0; enter it as the start begins, with no frame
@@ -216,7 +219,7 @@ public class SceneTests : IDisposable
 	}
 
 	[Fact]
-	public void Job23_FoodRestoresMoreSatietyThanHealth()
+	public void FoodRestoresMoreSatietyThanHealth()
 	{
 		Assert.Equal(30f, FoodType.MediumCorpse.HealtRestore());
 		Assert.Equal(40f, FoodType.MediumCorpse.SatietyRestore());
