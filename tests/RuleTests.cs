@@ -244,15 +244,22 @@ public class RuleTests : IDisposable
 		Assert.True(customize.skins[customize.selected].animators[0].gameObject.activeSelf);
 	}
 
-	[Fact]
-	public void TrySearchPathWaitsOutTheRepathRate()
+	/// <summary> Hero 0's path finder with the first enemy as its target, standing still </summary>
+	private static PathFindAbility StandingPathFinder()
 	{
 		Play.Start(Scenes.Battle);
 		Bot hero = Play.Game.playerBots[0];
 		PathFindAbility path = hero.GetAbility<PathFindAbility>();
 		path.SetTarget(hero, Play.Game.enemies[0].transform);
-		// Stand still: only the timing is watched.
 		path.targetReached = true;
+		return path;
+	}
+
+	[Fact]
+	public void TrySearchPathWaitsOutTheRepathRate()
+	{
+		// Standing still: only the timing is watched.
+		PathFindAbility path = StandingPathFinder();
 
 		Assert.Equal(path.repathRate, path.TrySearchPath());
 		Assert.True(path.pathLenth > 0);
@@ -266,11 +273,7 @@ public class RuleTests : IDisposable
 	[Fact]
 	public void DeactivatedPathFindingStopsSearching()
 	{
-		Play.Start(Scenes.Battle);
-		Bot hero = Play.Game.playerBots[0];
-		PathFindAbility path = hero.GetAbility<PathFindAbility>();
-		path.SetTarget(hero, Play.Game.enemies[0].transform);
-		path.targetReached = true;
+		PathFindAbility path = StandingPathFinder();
 		// The ability's object stays active, so only the ability itself can stop its search loop.
 		path.disableAbilityItself = false;
 		path.AddDeactivator(Play.Game);
